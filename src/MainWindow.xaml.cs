@@ -1,11 +1,9 @@
 namespace Ralranex
 {
 	using Properties;
-	using Microsoft.Expression.Drawing.Core;
 	using MahApps.Metro;
 	using MahApps.Metro.Controls;
     using Microsoft.Expression.Shapes;
-    using MahApps.Metro.Controls.Dialogs;
     using System;
 	using System.Diagnostics;
 	using System.Linq;
