@@ -358,69 +358,74 @@ namespace Ralranex
                     label1.Content = "It is " + DateTime.Today.ToString("dd-MM-yyyy") + ".";
                     break;
                 case "Chrome":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     break;
                 case "Facebook":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     break;
                 case "Close":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
+                    ProcWindow = "chrome";
+                    StopWindow();
                     break;
                 case "thank":
                 case "thanks":
-                    RALRANEX_AI.Speak("You're welcome " + Name + ".");
+                    RALRANEX_AI.Speak("You're welcome " + Globals.userName + ".");
                     break;
                 case "Empty Recycle Bin":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     // A null root path empties the recycle bin on every drive. Flags of 0 leave
                     // the shell free to ask for confirmation, show progress and play a sound.
                     SHEmptyRecycleBin(IntPtr.Zero, null, 0);
                     break;
                 case "log off":
-                    QEvent = "Logoff";
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    QEvent = "logoff";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
+                    ComputerTermination();
                     break;
                 case "shut down":
                 case "shut off":
                 case "shutdown":
                 case "shutoff":
-                    QEvent = "Shutdown";
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    QEvent = "shutdown";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
+                    ComputerTermination();
                     break;
                 case "restart":
-                    QEvent = "Restart";
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    QEvent = "restart";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
+                    ComputerTermination();
                     break;
                 case "cancel":
                 case "abort":
                     QEvent = "Abort";
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     break;
                 case "minimize":
                 case "move":
                 case "out of the way":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     break;
                 case "open":
                 case "return":
                 case "come back":
                 case "go back":
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     break;
                 case "music":
                     QEvent = "music";
-                    RALRANEX_AI.Speak("Ok " + Name + ".");
-                    label1.Content = "Ok " + Name + ".";
+                    RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
+                    label1.Content = "Ok " + Globals.userName + ".";
                     BrowseDirectory = "C:\\Users\\user\\Music\\";
                     break;
                  }
