@@ -245,7 +245,7 @@ namespace Ralranex
         /// </summary>
         private void GetWeather()
         {
-            string URL = string.Format("http://weather.yahooapis.com/forecastrss?w=12807773");
+            string URL = Settings.Default.WeatherFeedUrl;
 
             XmlDocument wData = new XmlDocument();
             wData.Load(URL);

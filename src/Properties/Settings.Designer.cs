@@ -12,5 +12,14 @@ namespace Ralranex.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://weather.yahooapis.com/forecastrss?w=12807773")]
+        public string WeatherFeedUrl {
+            get {
+                return ((string)(this["WeatherFeedUrl"]));
+            }
+        }
     }
 }
