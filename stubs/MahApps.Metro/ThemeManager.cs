@@ -10,7 +10,7 @@ namespace MahApps.Metro
 {
     public class AppTheme
     {
-        public AppTheme(string name, Color background, Color text)
+        internal AppTheme(string name, Color background, Color text)
         {
             this.Name = name;
             this.Resources = new ResourceDictionary();
@@ -22,30 +22,30 @@ namespace MahApps.Metro
             this.Resources[typeof(Label)] = labelStyle;
         }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
-        public ResourceDictionary Resources { get; private set; }
+        internal ResourceDictionary Resources { get; private set; }
     }
 
     public class Accent
     {
-        public Accent(string name, Color color)
+        internal Accent(string name, Color color)
         {
             this.Name = name;
             this.Resources = new ResourceDictionary();
             this.Resources[ThemeManager.AccentBrushKey] = new SolidColorBrush(color);
         }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
-        public ResourceDictionary Resources { get; private set; }
+        internal ResourceDictionary Resources { get; private set; }
     }
 
     public static class ThemeManager
     {
-        public const string WindowBackgroundBrushKey = "WindowBackgroundBrush";
-        public const string WindowTextBrushKey = "WindowTextBrush";
-        public const string AccentBrushKey = "AccentColorBrush";
+        internal const string WindowBackgroundBrushKey = "WindowBackgroundBrush";
+        internal const string WindowTextBrushKey = "WindowTextBrush";
+        internal const string AccentBrushKey = "AccentColorBrush";
 
         private static readonly AppTheme[] appThemes =
         {
