@@ -51,7 +51,7 @@ namespace Ralranex
         private enum RecycleFlags : uint
         {
             SHERB_NOCONFIRMATION = 0x00000001,
-            SHERB_NOPROGRESSUI = 0x00000001,
+            SHERB_NOPROGRESSUI = 0x00000002,
             SHERB_NOSOUND = 0x00000004
         };
 
@@ -280,6 +280,12 @@ namespace Ralranex
 
         private void ellipse_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // Starts a session only when none is active.
+            if (Globals.speechAct1 == "1")
+            {
+                return;
+            }
+
             label4.Visibility = Visibility.Visible;
             label1.Visibility = Visibility.Visible;
             button2_Copy.Visibility = Visibility.Hidden;
@@ -298,6 +304,7 @@ namespace Ralranex
 
             _recognizer.RequestRecognizerUpdate();
             _recognizer.LoadGrammar(grammar);
+            _recognizer.SpeechRecognized -= _recognizer_SpeechRecognized;
             _recognizer.SpeechRecognized += _recognizer_SpeechRecognized;
             _recognizer.SetInputToDefaultAudioDevice();
             // Multiple keeps recognizing phrase after phrase until RecognizeAsyncStop is called,
@@ -426,7 +433,7 @@ namespace Ralranex
                     QEvent = "music";
                     RALRANEX_AI.Speak("Ok " + Globals.userName + ".");
                     label1.Content = "Ok " + Globals.userName + ".";
-                    BrowseDirectory = "C:\\Users\\user\\Music\\";
+                    BrowseDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic) + "\\";
                     break;
                  }
             }
@@ -464,6 +471,7 @@ namespace Ralranex
 
                 _recognizer.RequestRecognizerUpdate();
                 _recognizer.LoadGrammar(grammar);
+                _recognizer.SpeechRecognized -= _recognizer_SpeechRecognized;
                 _recognizer.SpeechRecognized += _recognizer_SpeechRecognized;
                 _recognizer.SetInputToDefaultAudioDevice();
                 _recognizer.RecognizeAsync(RecognizeMode.Multiple);
@@ -472,6 +480,7 @@ namespace Ralranex
 
         private void button1_Copy1_Click(object sender, RoutedEventArgs e)
         {
+            listBox.Items.Clear();
             using (System.IO.StreamReader readtext = new System.IO.StreamReader("lib/speech1.txt"))
             {
                 string readText;
