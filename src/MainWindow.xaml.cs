@@ -76,8 +76,8 @@ namespace Ralranex
             // Only the first line is read; Skip(0).Take(1) changes nothing. ReadLines throws if
             // the file is missing, and First throws if it is empty. Paths are relative to the
             // working directory.
-            string light = System.Linq.Enumerable.First(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/light.txt"), 0), 1));
-            string home_ani = System.Linq.Enumerable.First(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/home_ani.txt"), 0), 1));
+            string light = File.ReadLines("lib/light.txt").Skip(0).Take(1).First();
+            string home_ani = File.ReadLines("lib/home_ani.txt").Skip(0).Take(1).First();
 
             // Only "0" and "1" are acted on. Any other value keeps the default theme and leaves
             // the switch unchanged.
@@ -135,8 +135,8 @@ namespace Ralranex
             /// button1_Copy_Click sets it back.
             /// </summary>
             public static int settingsEnter1 = 1;
-            public static string userName = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/name.txt"), 0), 1));
-            public static string homeAni = System.Linq.Enumerable.First(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/home_ani.txt"), 0), 1));
+            public static string userName = File.ReadLines("lib/name.txt").Skip(0).Take(1).FirstOrDefault();
+            public static string homeAni = File.ReadLines("lib/home_ani.txt").Skip(0).Take(1).First();
             /// <summary>
             /// "1" while a listening session is active; recognized speech is acted on only then.
             /// </summary>
@@ -176,7 +176,7 @@ namespace Ralranex
                  ((Storyboard)this.Resources["circle2idle"]).Begin(this);
                  System.IO.File.WriteAllText("lib/home_ani.txt", "1");
                 // Reading the file back keeps Globals.homeAni equal to what was stored.
-                Globals.homeAni = System.Linq.Enumerable.First(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/home_ani.txt"), 0), 1));
+                Globals.homeAni = File.ReadLines("lib/home_ani.txt").Skip(0).Take(1).First();
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace Ralranex
              ((Storyboard)this.Resources["circle1idle"]).Pause(this);
              ((Storyboard)this.Resources["circle2idle"]).Pause(this);
              System.IO.File.WriteAllText("lib/home_ani.txt", "0");
-                Globals.homeAni = System.Linq.Enumerable.First(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/home_ani.txt"), 0), 1));
+                Globals.homeAni = File.ReadLines("lib/home_ani.txt").Skip(0).Take(1).First();
         }
 
         private void button1_Copy_Click(object sender, RoutedEventArgs e)
@@ -204,7 +204,7 @@ namespace Ralranex
         private void textBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             System.IO.File.WriteAllText("lib/name.txt", textBox.Text);
-            Globals.userName = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(System.IO.File.ReadLines("lib/name.txt"), 0), 1));
+            Globals.userName = File.ReadLines("lib/name.txt").Skip(0).Take(1).FirstOrDefault();
         }
 
         /// <summary>
